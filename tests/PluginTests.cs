@@ -118,6 +118,7 @@ namespace JalraVan.Tests
             }, File.ReadAllLines(m_temp + "AlnoNorDWFFile.dwf"));
             Assert.False(File.Exists(m_temp + "AlnoNorDWFFile.dsd"));
             Assert.Equal((short)2, Application.GetSystemVariable("BACKGROUNDPLOT"));
+            Assert.Equal(drawing, Application.DocumentManager.MdiActiveDocument.Database.Filename);
         }
 
         [Fact]

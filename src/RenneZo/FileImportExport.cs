@@ -31,7 +31,10 @@ namespace JalraVan
                 File.Delete(tmpFolder + tmpFileName);
             }
 
-            db.SaveAs(tmpFolder + tmpFileName, DwgVersion.Current);
+            using (Database copy = db.Wblock())
+            {
+                copy.SaveAs(tmpFolder + tmpFileName, DwgVersion.Current);
+            }
             System.Collections.ArrayList layoutstoplot = null;
             try
             {

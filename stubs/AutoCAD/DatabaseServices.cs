@@ -52,7 +52,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class Database
+    public class Database : IDisposable
     {
         readonly DBDictionary m_layouts = new DBDictionary();
 
@@ -72,9 +72,28 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public TransactionManager TransactionManager { get; } = new TransactionManager();
 
+        // The file the drawing is saved to; SaveAs points it at the new file.
+        public string Filename { get; internal set; }
+
+        IEnumerable<string> LayoutNames
+        {
+            get { return m_layouts.Select(entry => ((Layout)entry.Value.m_object).LayoutName); }
+        }
+
+        // A copy of the whole drawing, in memory and not yet saved.
+        public Database Wblock()
+        {
+            return new Database(LayoutNames);
+        }
+
         public void SaveAs(string fileName, DwgVersion version)
         {
-            File.WriteAllLines(fileName, m_layouts.Select(entry => ((Layout)entry.Value.m_object).LayoutName));
+            File.WriteAllLines(fileName, LayoutNames);
+            Filename = fileName;
+        }
+
+        public void Dispose()
+        {
         }
     }
 
