@@ -14,7 +14,7 @@ namespace JalraVan
     class HelpDesigner
     {
         [CommandMethod("SIMLABPDFHELPDESIGNER")]
-        public void StartHelpPlugin()
+        public void StartHelpDesigner()
         {
             GalsaBex.CGalsaBex.getInstance().CallHelp("designer");
         }
