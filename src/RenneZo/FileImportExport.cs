@@ -83,11 +83,11 @@ namespace JalraVan
                 string newline = "";
                 bool isModelSpace = false;
                 bool isPaperSpace = false;
-                var encoder = System.Text.Encoding.Default;
+                var encoding = System.Text.Encoding.Default;
                 while (!sr.EndOfStream)
                 {
                     line = sr.ReadLine();
-                    encoder = sr.CurrentEncoding;
+                    encoding = sr.CurrentEncoding;
                     if (line.Contains("Layout=Model"))
                     {
                         isModelSpace = true;
@@ -115,24 +115,24 @@ namespace JalraVan
                 }
                 sr.Close();
 
-                var sw = new StreamWriter(dsd, false, encoder);
+                var sw = new StreamWriter(dsd, false, encoding);
                 foreach (string str in dataLines)
                     sw.WriteLine(str);
                 sw.Close();
 
                 dsdData.ReadDsd(dsd);
 
-                using (Autodesk.AutoCAD.PlottingServices.PlotConfig plotconfig1 = Autodesk.AutoCAD.PlottingServices.PlotConfigManager.SetCurrentConfig("DWF6 ePlot.pc3"))
+                using (Autodesk.AutoCAD.PlottingServices.PlotConfig plotConfig = Autodesk.AutoCAD.PlottingServices.PlotConfigManager.SetCurrentConfig("DWF6 ePlot.pc3"))
                 {
-                    oPublisher.PublishExecute(dsdData, plotconfig1);
+                    oPublisher.PublishExecute(dsdData, plotConfig);
                 }
 
                 File.Delete(dsd);
 
-                string pdfOutName = tmpFolder + dwfOutName;
-                if (File.Exists(pdfOutName))
+                string dwfOutPath = tmpFolder + dwfOutName;
+                if (File.Exists(dwfOutPath))
                 {
-                    CGalsaBex.getInstance().CallDwf2Pdf(pdfOutName);
+                    CGalsaBex.getInstance().CallDwf2Pdf(dwfOutPath);
                 }
 
                 tr.Commit();
