@@ -237,9 +237,9 @@ namespace GalsaBex
             if (isRunningBunkspeed)
             {
                 string location = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                string fileExe = System.IO.Path.GetDirectoryName(location);
+                string folder = System.IO.Path.GetDirectoryName(location);
 
-                string fullName = fileExe + @"\BunkspeedStarter.exe";
+                string fullName = folder + @"\BunkspeedStarter.exe";
 
                 return fullName;
             }
