@@ -239,9 +239,7 @@ namespace GalsaBex
                 string location = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 string folder = System.IO.Path.GetDirectoryName(location);
 
-                string fullName = folder + @"\BunkspeedStarter.exe";
-
-                return fullName;
+                return folder + @"\BunkspeedStarter.exe";
             }
 
             if (m_registryKeyPath == string.Empty || m_registryKeyPath == null)
